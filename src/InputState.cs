@@ -1,0 +1,11 @@
+/// <summary>
+/// UNKNOWN is first, so default(InputState) is the invalid state rather than PRESSED.
+/// </summary>
+public enum InputState
+{
+    //invalid state
+    UNKNOWN,
+
+    PRESSED,
+    RELEASED
+};

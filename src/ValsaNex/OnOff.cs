@@ -1,0 +1,7 @@
+namespace ValsaNex
+{
+	/// <summary>
+	/// on is declared first, so default(OnOff) is on, not off.
+	/// </summary>
+	public enum OnOff { on, off };
+}

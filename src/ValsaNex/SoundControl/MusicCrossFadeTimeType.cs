@@ -1,0 +1,7 @@
+namespace ValsaNex.SoundControl
+{
+	/// <summary>
+	/// An unset MusicCrossFadeTimeType equals defaultValue, the first member.
+	/// </summary>
+	public enum MusicCrossFadeTimeType { defaultValue, customValue, instant };
+}
