@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using ValsaNex;
 
 /// <summary>
 /// Builds every pedestrian up front, inactive, then reveals them one by one over spawnOverTime once

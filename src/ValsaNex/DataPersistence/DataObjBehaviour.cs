@@ -3,13 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace ValsaNex.DataPersistence {
-public interface IDataObj {
-	string Identifier();
-	void AssembleData(List<object> allData);	
-	void ApplyData(object newData);
-	void RegisterDataChange(System.Action callback);
-	void UnRegisterDataChange(System.Action callback);
-	}
 
 //▪ Any common setup to be done on all data objects may be added here.
 public class DataObjBehaviour<T> : MonoBehaviour, IDataObj {

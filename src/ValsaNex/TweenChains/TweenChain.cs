@@ -5,7 +5,7 @@ namespace ValsaNex.TweenChains {
 	public class TweenChain : Tween {
 
 		public List<Tween> tweens;
-		public TweenChainType chainType = TweenChainType.sequences; // The way the tweens inside this tweenChain is going to behave.
+		public TweenChainType chainType = TweenChainType.sequential; // The way the tweens inside this tweenChain is going to behave.
 
 		protected int step;
 
@@ -26,7 +26,7 @@ namespace ValsaNex.TweenChains {
 
 		void ChainTweenDone(){
 			step++;
-			if (step < tweens.Count && chainType == TweenChainType.sequences){
+			if (step < tweens.Count && chainType == TweenChainType.sequential){
 				// Switch to next chain
 				tweens[step].Run(ChainTweenDone);// Listen to subsequent for all to finish
 			}

@@ -1,0 +1,232 @@
+// Stand-in for Unity: Quaternion rotations (Euler angles in degrees, applied z, then x, then y).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Quaternion : IEquatable<Quaternion>
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+        public Quaternion normalized
+        {
+            get
+            {
+                float m = (float)Math.Sqrt(Dot(this, this));
+                return m < 1e-6f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
+            }
+        }
+
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            Vector3 n = axis.normalized;
+            if (n == Vector3.zero)
+            {
+                return identity;
+            }
+            float h = angle * Mathf.Deg2Rad * 0.5f;
+            float s = (float)Math.Sin(h);
+            return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
+        }
+
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+        }
+
+        public static Quaternion Euler(Vector3 euler)
+        {
+            return Euler(euler.x, euler.y, euler.z);
+        }
+
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                Quaternion q = normalized;
+                float m02 = 2f * (q.x * q.z + q.w * q.y);
+                float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
+                float m10 = 2f * (q.x * q.y + q.w * q.z);
+                float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
+                float m12 = 2f * (q.y * q.z - q.w * q.x);
+                float m20 = 2f * (q.x * q.z - q.w * q.y);
+                float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
+                float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1f, 1f));
+                float ey;
+                float ez;
+                if (Math.Abs(m12) < 0.99999f)
+                {
+                    ey = (float)Math.Atan2(m02, m22);
+                    ez = (float)Math.Atan2(m10, m11);
+                }
+                else
+                {
+                    ey = (float)Math.Atan2(-m20, m00);
+                    ez = 0f;
+                }
+                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+            }
+            set
+            {
+                this = Euler(value);
+            }
+        }
+
+        private static float Wrap(float degrees)
+        {
+            float r = Mathf.Repeat(degrees, 360f);
+            return r >= 359.9999f ? 0f : r;
+        }
+
+        public static Quaternion LookRotation(Vector3 forward)
+        {
+            return LookRotation(forward, Vector3.up);
+        }
+
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
+            Vector3 f = forward.normalized;
+            if (f == Vector3.zero)
+            {
+                return identity;
+            }
+            Vector3 r = Vector3.Cross(upwards, f).normalized;
+            if (r == Vector3.zero)
+            {
+                r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.forward, f).normalized;
+            }
+            Vector3 u = Vector3.Cross(f, r);
+            // Columns of the rotation matrix are r, u, f.
+            float trace = r.x + u.y + f.z;
+            Quaternion q;
+            if (trace > 0f)
+            {
+                float s = (float)Math.Sqrt(trace + 1f) * 2f;
+                q = new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, 0.25f * s);
+            }
+            else if (r.x > u.y && r.x > f.z)
+            {
+                float s = (float)Math.Sqrt(1f + r.x - u.y - f.z) * 2f;
+                q = new Quaternion(0.25f * s, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
+            }
+            else if (u.y > f.z)
+            {
+                float s = (float)Math.Sqrt(1f + u.y - r.x - f.z) * 2f;
+                q = new Quaternion((u.x + r.y) / s, 0.25f * s, (f.y + u.z) / s, (f.x - r.z) / s);
+            }
+            else
+            {
+                float s = (float)Math.Sqrt(1f + f.z - r.x - u.y) * 2f;
+                q = new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, 0.25f * s, (r.y - u.x) / s);
+            }
+            return q.normalized;
+        }
+
+        public static Quaternion Inverse(Quaternion q)
+        {
+            float n = Dot(q, q);
+            return n < 1e-12f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
+        }
+
+        public static float Dot(Quaternion a, Quaternion b)
+        {
+            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        }
+
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
+            return d > 1f - 1e-6f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
+        }
+
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+        {
+            return LerpUnclamped(a, b, Mathf.Clamp01(t));
+        }
+
+        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+        {
+            float sign = Dot(a, b) < 0f ? -1f : 1f;
+            return new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t,
+                a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t).normalized;
+        }
+
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
+        }
+
+        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+        {
+            a = a.normalized;
+            b = b.normalized;
+            float d = Dot(a, b);
+            if (d < 0f)
+            {
+                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+                d = -d;
+            }
+            if (d > 0.9995f)
+            {
+                return LerpUnclamped(a, b, t);
+            }
+            double theta = Math.Acos(d);
+            double sin = Math.Sin(theta);
+            float wa = (float)(Math.Sin((1.0 - t) * theta) / sin);
+            float wb = (float)(Math.Sin(t * theta) / sin);
+            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).normalized;
+        }
+
+        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+        {
+            float angle = Angle(from, to);
+            if (angle == 0f)
+            {
+                return to;
+            }
+            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
+        }
+
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        }
+
+        public static Vector3 operator *(Quaternion q, Vector3 v)
+        {
+            // v + 2w(u x v) + 2u x (u x v), with u the vector part.
+            Vector3 u = new Vector3(q.x, q.y, q.z);
+            Vector3 t = 2f * Vector3.Cross(u, v);
+            return v + q.w * t + Vector3.Cross(u, t);
+        }
+
+        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - 1e-6f; }
+        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+
+        public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
+        public override bool Equals(object obj) { return obj is Quaternion && Equals((Quaternion)obj); }
+        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Unity: frame time, kept by the Engine's frame step.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
+        public static float smoothDeltaTime { get; internal set; }
+        public static float realtimeSinceStartup { get; internal set; }
+        public static float fixedTime { get; internal set; }
+        public static int frameCount { get; internal set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+    }
+}
