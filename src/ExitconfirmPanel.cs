@@ -5,9 +5,8 @@ public class ExitconfirmPanel : InteractivePanel
     public override void InputReceived(InputAction action, InputState state = InputState.UNKNOWN, InputData? data = default(InputData?))
     {
         Debug.Log("Input received");
-        // Reacts to any input state, not just presses.
-        if (action == InputAction.CANCEL) { Cancel(); }
-        if (action == InputAction.CONFIRM) { Confirm(); }
+        if (action == InputAction.CANCEL && state == InputState.PRESSED) { Cancel(); }
+        if (action == InputAction.CONFIRM && state == InputState.PRESSED) { Confirm(); }
     }
 
     public void OnConfirmButtonClick()

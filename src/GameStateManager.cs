@@ -15,14 +15,14 @@ public class GameStateManager : Singleton<GameStateManager>
     public delegate void StateChangeEventHandler(Gamestate newState);
 
     /// <summary>
-    /// Ignores the request only when it matches the state on top of the stack, not the current one.
+    /// Ignores the request when it matches the current state.
     /// The very first call pushes the default value of currentState.
     /// </summary>
     public void ChangeState(Gamestate newState)
     {
 	    if (statesStack.GetStackCount() > 0)
 	    {
-		    if (statesStack.Peek().Equals(newState))
+		    if (currentState.Equals(newState))
 		    {
 			    return;
 		    }

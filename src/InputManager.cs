@@ -320,6 +320,11 @@ public class InputManager : Singleton<InputManager>
 			Debug.Log("keypress space");
 			InputReceived?.Invoke(InputAction.JUMP, InputState.PRESSED);
 		}
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			Debug.Log("keypress escape");
+			InputReceived?.Invoke(InputAction.CANCEL, InputState.PRESSED);
+		}
 			
 		
 		
@@ -398,6 +403,11 @@ public class InputManager : Singleton<InputManager>
 		{
 			Debug.Log("keyrelease space");
 			InputReceived?.Invoke(InputAction.JUMP, InputState.RELEASED);
+		}
+		if (Input.GetKeyUp(KeyCode.Escape))
+		{
+			Debug.Log("keyrelease escape");
+			InputReceived?.Invoke(InputAction.CANCEL, InputState.RELEASED);
 		}
     }
 

@@ -68,39 +68,6 @@ namespace DorsaNix
             }
         }
 
-        private void Start()
-        {
-            pooledObjects = new List<GameObject> [objectPrefabs.Length];
-            //Then create our list for our specific prefab
-            //and instantiate the prefabs into "InactiveObject" for later use
-            //After this is done we make sure the bool setter is called and object are renamed
-            int i = 0;
-            foreach (GameObject obj in objectPrefabs)
-            {
-                pooledObjects[i] = new List<GameObject>();
-
-                int bufferAmount;
-
-                if (i < amountToBuffer.Length)
-                {
-                    bufferAmount = amountToBuffer[i];
-                }
-                else
-                {
-                    bufferAmount = defaultBufferAmount;
-                }
-
-                for (int n = 0; n < bufferAmount; n++)
-                {
-                    GameObject newObj = Instantiate(obj) as GameObject;
-                    newObj.name = obj.name;
-                    PoolObject(newObj);
-                }
-
-                i++;
-            }
-        }
-
         //Basically mainly created to be used from the spawner
         //It will check through our lists to see if we have the requested object by name
         //then "activate" and return it if we have and there is still spaces

@@ -83,5 +83,32 @@ public class SingletonTests
 
         Rigidbody2D body = env.transform.GetOrAddComponent<Rigidbody2D>();
         Assert.Same(body, env.transform.GetOrAddComponent<Rigidbody2D>());
+
+        GameObject intro = new GameObject("Intro");
+        intro.SetActive(false);
+        IntroHandler handler = intro.AddComponent<IntroHandler>();
+        handler.introAnim = intro.AddComponent<Animator>();
+        handler.deactivateObjs.Add(a);
+        handler.gameplayObject = delayed;
+        delayed.SetActive(false);
+        intro.SetActive(true);
+        Assert.False(a.activeSelf);
+        Assert.Equal("Play", handler.introAnim.lastTrigger);
+        handler.OnAnimationDone();
+        Assert.True(delayed.activeSelf);
+
+        GameObject buttons = new GameObject("Buttons");
+        buttons.SetActive(false);
+        UnityEngine.UI.Button button = buttons.AddComponent<UnityEngine.UI.Button>();
+        UISwapButton swap = buttons.AddComponent<UISwapButton>();
+        swap.activateObj = a;
+        swap.deactivateObj = delayed;
+        buttons.AddComponent<UIQuitButton>();
+        buttons.SetActive(true);
+        Application.quitRequested = false;
+        button.onClick.Invoke();
+        Assert.True(a.activeSelf);
+        Assert.False(delayed.activeSelf);
+        Assert.True(Application.quitRequested);
     }
 }

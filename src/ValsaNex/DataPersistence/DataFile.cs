@@ -21,14 +21,15 @@ namespace ValsaNex.DataPersistence
         [NonSerialized] public bool changed; // DataManager will not save if changed is false
 
         // DataFile gets notified when one of the saved containers is destroyed, which lets them decide to delete the DataFile
-        public event Action onDataDeleted = () => { };
+        // Not serialized: .NET's BinaryFormatter cannot write delegates, and a binary-loaded file starts with none.
+        [field: NonSerialized] public event Action onDataDeleted = () => { };
         public string fileName { get { return GetFileName(); } } // implement this to catch the file name (prevents unnecessary variables existing in the datafile)
         protected abstract string GetFileName();
 
         public bool deleteable { get { return GetDeletable(); } }
         public void NotifyFileDeletion()
         {
-            if (deleteable) { onDataDeleted(); }
+            if (deleteable) { onDataDeleted?.Invoke(); }
         }
         protected virtual bool GetDeletable()
         {

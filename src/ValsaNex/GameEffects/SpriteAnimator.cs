@@ -76,7 +76,7 @@ namespace ValsaNex.GameEffects {
 				// Sets the full interval, so the first frame switch happens one whole
 				// frameInterval after starting.
 				intervalLeft = frameInterval;
-				frameRenderer.sprite = frames[0];// Update the UI image.
+				frameRenderer.sprite = frames[frameIndex];// Update the UI image.
 				onStarted();// Send an event that we started playing.
 			}else {
 				// If the given frame set is empty, and

@@ -245,8 +245,8 @@ namespace ValsaNex.ObjectPooling
 		/// </summary>
 		private void OverFlowUpdate()
 		{
-			//If pool allows overflow or has no limit, ignore this update
-			if(asset.allowOverFlow || asset.noLimit)
+			//If pool does not allow overflow or has no limit, ignore this update
+			if(!asset.allowOverFlow || asset.noLimit)
 			{
 				return;
 			}

@@ -88,7 +88,7 @@ namespace ValsaNex.SoundControl
             }
 
             //Stop all other players
-            for(int i = 0; i < players.Count; i++)
+            for(int i = players.Count - 1; i >= 0; i--)
             {
                 // Anything still on another track fades out and removes itself via RemovePlayer
                 // when done.
@@ -158,7 +158,7 @@ namespace ValsaNex.SoundControl
         {
             // Cleared first so StopMusic(track) and GetPlayerWithTrack no longer find this depth.
             activeTrack = null;
-            for(int i = 0; i < players.Count; i++)
+            for(int i = players.Count - 1; i >= 0; i--)
             {
                 players[i].Stop(RemovePlayer, crossFadeTime);
             }

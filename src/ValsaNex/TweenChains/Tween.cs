@@ -14,15 +14,15 @@ namespace ValsaNex.TweenChains {
 
 		public void Run(System.Action Callback){
 
+			// Chain up the callback with other callbacks
+			completeCallback+=Callback;
+
 			// Running an already running tween does not restart it. It only adds the callback to
 			// the pending chain.
 			if (!isRunning){
 				isRunning = true;
 				TweenStarted();
 			}
-
-			// Chain up the callback with other callbacks
-			completeCallback+=Callback;
 		}
 
 
