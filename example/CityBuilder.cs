@@ -21,12 +21,6 @@ public static class CityBuilder
     /// <summary>Adds the city to the scene being built (called by SceneBuilder while the scene is loading).</summary>
     public static void Build(Transform gamePanel, Transform introPanel)
     {
-        // A scene load starts with the city's registries empty: unloading empties them through OnDestroy,
-        // Engine.Reset between tests does not.
-        WalkPathNode.nodes?.Clear();
-        PedestrianIdentity.identities?.Clear();
-        PedestrianPersonalSpace.pedestrianSpaces?.Clear();
-
         // The city's framing (the camera is still inactive here, so Camera.main does not see it yet).
         if (SceneBuilder.MainCamera != null)
         {
@@ -74,11 +68,30 @@ public static class CityBuilder
         intro.placeText = UiText("Place", evilMeeting.transform);
         intro.reasonText = UiText("Reason", evilMeeting.transform);
         intro.withWhoText = UiText("With Who", evilMeeting.transform);
+        ShowOnState(evilMeeting, Gamestate.INTRO);
+    }
+
+    /// <summary>
+    /// Plays the part of the scene's intro animation: the object starts off and is switched on when the state
+    /// is reached (enabling StartPeopleSpawning starts the reveal; IntroEvilMeetingData needs the spawner set up).
+    /// </summary>
+    private static void ShowOnState(GameObject target, Gamestate state)
+    {
+        target.SetActive(false);
+        Singleton<GameStateManager>.Instance.StateChanged += newState =>
+        {
+            if (newState == state && target != null)
+            {
+                target.SetActive(true);
+            }
+        };
     }
 
     private static void BuildGameScreen(Transform gamePanel, PedestrianSpawner spawner, FlyingMessagePackage messagePrefab)
     {
-        Child("Start People Spawning", gamePanel, Vector3.zero).AddComponent<StartPeopleSpawning>().spawner = spawner;
+        GameObject startSpawning = Child("Start People Spawning", gamePanel, Vector3.zero);
+        startSpawning.AddComponent<StartPeopleSpawning>().spawner = spawner;
+        ShowOnState(startSpawning, Gamestate.GAME);
 
         GameObject missionBox = Child("Mission Box", gamePanel, Vector3.zero);
         GameMissionBox mission = missionBox.AddComponent<GameMissionBox>();

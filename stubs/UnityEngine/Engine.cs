@@ -92,9 +92,16 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys everything silently and sets time, input, scenes and resources back to the start.</summary>
+        /// <summary>Destroys everything (as quitting does) and sets time, input, scenes and resources back to the start.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in AllGameObjects())
+            {
+                if (go.transform.parent == null)
+                {
+                    DestroyNow(go);
+                }
+            }
             foreach (GameObject go in gameObjects)
             {
                 go.destroyed = true;
