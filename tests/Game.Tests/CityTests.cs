@@ -6,8 +6,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CityTests
+public class CityTests : System.IDisposable
 {
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "CityTests-" + System.Guid.NewGuid().ToString("N"));
+
     private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
     private readonly PedestrianSpawner spawner;
 
@@ -15,7 +17,6 @@ public class CityTests
     public CityTests()
     {
         Engine.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "CityTests-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Application.SetPersistentDataPath(dir);
         Random.InitState(4);
@@ -24,6 +25,11 @@ public class CityTests
         GameStateManager.Instance.ChangeState(Gamestate.INTRO);
         spawner = Object.FindObjectOfType<PedestrianSpawner>();
         Engine.Run(spawner.spawnOverTime + 1f);
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(dir, true);
     }
 
     [Fact]

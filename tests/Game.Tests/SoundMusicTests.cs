@@ -9,14 +9,20 @@ using UnityEngine.UI;
 using ValsaNex.SoundControl;
 using Xunit;
 
-public class SoundMusicTests
+public class SoundMusicTests : System.IDisposable
 {
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "soundmusic-" + Path.GetRandomFileName());
+
     public SoundMusicTests()
     {
         Engine.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "soundmusic-" + Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
         Application.SetPersistentDataPath(dir);
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(dir, true);
     }
 
     // An asset's serialised field, as the inspector would hold it.
