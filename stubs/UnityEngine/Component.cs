@@ -31,11 +31,6 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public bool CompareTag(string value)
-        {
-            return owner.tag == value;
-        }
-
         /// <summary>Called once, right after the component joins its GameObject.</summary>
         internal virtual void OnComponentAdded()
         {
@@ -48,7 +43,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -107,16 +101,6 @@ namespace UnityEngine
         {
             Engine.AddInvoke(this, methodName, time);
         }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvokes(this, methodName);
-        }
     }
 
     public class YieldInstruction
@@ -151,11 +135,4 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
 }

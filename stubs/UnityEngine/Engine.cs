@@ -165,12 +165,7 @@ namespace UnityEngine
             return found;
         }
 
-        internal static object Invoke(object target, string name)
-        {
-            return Call(target, name);
-        }
-
-        private static object Call(object target, string name)
+        internal static object Call(object target, string name)
         {
             MethodInfo method = FindMethod(target.GetType(), name);
             if (method == null)
@@ -257,10 +252,6 @@ namespace UnityEngine
 
         private static void SleepTree(GameObject go)
         {
-            if (!go.activeSelf && go.awakened)
-            {
-                // its own components are woken only while it is active
-            }
             foreach (Component c in go.components.ToArray())
             {
                 if (c is MonoBehaviour mb && !mb.destroyed)
@@ -369,25 +360,12 @@ namespace UnityEngine
         {
             if (obj is GameObject go)
             {
-                if (go.activeInHierarchy)
-                {
-                    SleepTree(go);
-                }
                 go.transform.DetachQuietly();
                 DestroyTree(go);
             }
             else if (obj is Component c && !(obj is Transform))
             {
-                if (c is MonoBehaviour mb)
-                {
-                    Sleep(mb);
-                    if (mb.awakened)
-                    {
-                        Call(mb, "OnDestroy");
-                    }
-                    behaviours.Remove(mb);
-                }
-                c.destroyed = true;
+                DestroyComponent(c);
                 c.gameObject.components.Remove(c);
             }
             else if (!(obj is Transform))
@@ -404,19 +382,24 @@ namespace UnityEngine
             }
             foreach (Component c in go.components.ToArray())
             {
-                if (c is MonoBehaviour mb)
-                {
-                    StopCoroutines(mb);
-                    if (mb.awakened)
-                    {
-                        Call(mb, "OnDestroy");
-                    }
-                    behaviours.Remove(mb);
-                }
-                c.destroyed = true;
+                DestroyComponent(c);
             }
             go.destroyed = true;
             gameObjects.Remove(go);
+        }
+
+        private static void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour mb)
+            {
+                Sleep(mb);
+                if (mb.awakened)
+                {
+                    Call(mb, "OnDestroy");
+                }
+                behaviours.Remove(mb);
+            }
+            c.destroyed = true;
         }
 
         // ----- Invoke and coroutines -----
@@ -424,11 +407,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
             invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + delay });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
         }
 
         private static void RunInvokes()

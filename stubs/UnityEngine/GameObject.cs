@@ -66,11 +66,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value)
-        {
-            return tag == value;
-        }
-
         public void SetActive(bool value)
         {
             if (active == value)
@@ -160,22 +155,6 @@ namespace UnityEngine
             List<T> found = new List<T>();
             Collect(found, true, includeInactive);
             return found.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                if (t.gameObject.activeInHierarchy)
-                {
-                    T found = t.gameObject.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default(T);
         }
 
         private void Collect<T>(List<T> found, bool children, bool includeInactive)

@@ -15,8 +15,8 @@ namespace UnityEngine
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
             Serialization.Fill(so, 0);
-            Engine.Invoke(so, "Awake");
-            Engine.Invoke(so, "OnEnable");
+            Engine.Call(so, "Awake");
+            Engine.Call(so, "OnEnable");
             return so;
         }
     }
