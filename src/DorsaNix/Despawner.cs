@@ -19,6 +19,12 @@ namespace DorsaNix
             Invoke("Despawn", LifeTime);
         }
 
+        //A countdown left from an earlier use ends when the object is disabled
+        private void OnDisable()
+        {
+            CancelInvoke("Despawn");
+        }
+
         //Based on the Pool boolean decide if it should pool or destroy
         void Despawn()
         {

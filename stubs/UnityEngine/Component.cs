@@ -101,6 +101,11 @@ namespace UnityEngine
         {
             Engine.AddInvoke(this, methodName, time);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvoke(this, methodName);
+        }
     }
 
     public class YieldInstruction

@@ -409,6 +409,11 @@ namespace UnityEngine
             invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + delay });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            invokes.RemoveAll(i => i.owner == owner && i.method == method);
+        }
+
         private static void RunInvokes()
         {
             List<PendingInvoke> due = invokes.FindAll(i => i.due <= Time.time);

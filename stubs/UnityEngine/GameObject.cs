@@ -159,10 +159,6 @@ namespace UnityEngine
 
         private void Collect<T>(List<T> found, bool children, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return;
-            }
             foreach (Component c in components)
             {
                 if (!c.destroyed && c is T t)
@@ -174,7 +170,10 @@ namespace UnityEngine
             {
                 foreach (Transform child in transform.children)
                 {
-                    child.gameObject.Collect(found, true, includeInactive);
+                    if (includeInactive || child.gameObject.activeInHierarchy)
+                    {
+                        child.gameObject.Collect(found, true, includeInactive);
+                    }
                 }
             }
         }

@@ -376,6 +376,12 @@ public class SoundMusicTests : System.IDisposable
         Assert.Equal(new[] { 1f, 0f, 0f }, Volumes());
         Assert.True(track.GetMusicLayerActive(0));
         Assert.False(track.GetMusicLayerActive(1));
+        track.Play(new List<bool> { true, false, true }, instant);
+        Assert.Equal(new[] { 1f, 0f, 1f }, Volumes());
+        track.Play(new List<bool> { true, true, false }, Fade(MusicCrossFadeTimeType.customValue, 1f));
+        Engine.Run(1.1f);
+        Assert.Equal(new[] { 1f, 1f, 0f }, Volumes());
+        track.Play(defaults.ToList(), instant);
 
         track.SetMusicLayer(1, true);
         Engine.Run(0.5f);

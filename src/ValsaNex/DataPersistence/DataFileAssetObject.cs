@@ -52,9 +52,10 @@ namespace ValsaNex.DataPersistence {
 				name = fileName,
 				deletable = fileDeletable
 			};
-			// The new instance only carries name and deletability; DataManager may return an
-			// already loaded file.
+			// DataManager may return an already loaded file, which takes its deletability from
+			// the asset as well.
 			cache.file = DataManager.GetDataFile<DataFileCache.Data> (cache.file);
+			cache.file.deletable = fileDeletable;
 
             //▪ Initial setup
 			if (cache.file.data == null) {

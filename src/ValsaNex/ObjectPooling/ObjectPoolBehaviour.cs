@@ -178,8 +178,8 @@ namespace ValsaNex.ObjectPooling
 				Debug.LogWarning("Warning: " + gameObject.name + " has no pool prefab set! Cannot create objects!");
 				return null;
 			}
-			//If object pool has no max size, or hasn't reached max size, go ahead and make a new instance
-			if(asset.maxPoolSize <= 0 || pool.Count < asset.maxPoolSize || asset.allowOverFlow)
+			//If object pool has no limit or no max size, or hasn't reached max size, go ahead and make a new instance
+			if(asset.noLimit || asset.maxPoolSize <= 0 || pool.Count < asset.maxPoolSize || asset.allowOverFlow)
 			{
 				PoolBehaviour newInstance = Instantiate(asset.poolPrefab, Vector3.zero, Quaternion.identity);
 				newInstance.name = asset.poolPrefab.name;

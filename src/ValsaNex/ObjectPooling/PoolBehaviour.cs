@@ -81,6 +81,10 @@ namespace ValsaNex.ObjectPooling
 			// Pull has already notified IPoolAttachment components by this point. They see the
 			// object before Copy and OnCreated run.
 			T clone = original.pool.instance.Pull<T>(original);
+			if(clone == null)
+			{
+				return null;
+			}
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
 			//Additional actions to perform when created - in this case, we need copy all the parameters from the original object

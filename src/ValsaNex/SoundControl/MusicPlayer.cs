@@ -39,8 +39,8 @@ namespace ValsaNex.SoundControl
 
             SetTrackFadeTime(crossFadeTime);
 
-            // Replaying the same track keeps the clip position and volumes and only restarts the
-            // fade toward full.
+            // Replaying the same track keeps the clip position and track volume and only restarts
+            // the fade toward full.
             if (this.track != track)
             {
                 this.track = track;
@@ -56,6 +56,11 @@ namespace ValsaNex.SoundControl
                 audioSource.outputAudioMixerGroup = track.output != null ? track.output : config.musicOutput;
 
                 audioSource.Play();
+            }
+            else
+            {
+                // A replay with other layers fades them the way SetLayerActive does.
+                SetLayerActive(track.singleLayer ? true : layerActive, crossFadeTime);
             }
 
             // Instant play: jump to full volume now, because Update only moves volumes when the
