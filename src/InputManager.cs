@@ -51,6 +51,16 @@ public class InputManager : Singleton<InputManager>
 			{
 				UpdateSimpleModileInput();
 			}
+
+			if (SupportedInput[i] == InputType.DEFAULT)
+			{
+				UpdateDefaultInput();
+			}
+
+			if (SupportedInput[i] == InputType.PS4)
+			{
+				UpdatePS4Input();
+			}
 		}
 		
 	}

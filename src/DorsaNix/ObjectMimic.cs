@@ -24,7 +24,7 @@ namespace DorsaNix
             // target at (5,0,0) and self at (2,0,0) gives (3,0,0), keeping this 3 units lower on
             // x.
             positionOffSet = ObjectToMimic.transform.position - transform.position;
-            rotationOffset = transform.rotation * ObjectToMimic.transform.rotation;
+            rotationOffset = Quaternion.Inverse(ObjectToMimic.transform.rotation) * transform.rotation;
         }
 
         void Update()
@@ -51,7 +51,8 @@ namespace DorsaNix
             {
                 if (RotationMode == follow.instant)
                 {
-                    // Applied as target rotation times the offset composed in Start.
+                    // Applied as target rotation times the offset from Start, which gives back the
+                    // starting rotation while the target has not turned.
                     transform.rotation = ObjectToMimic.transform.rotation * rotationOffset;
                 }
                 else if (RotationMode == follow.smooth)

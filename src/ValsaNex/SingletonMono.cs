@@ -101,10 +101,10 @@ namespace ValsaNex
         {
             System.Type type = typeof(T);
 
-            // Returns true only when keep owns the slot, or when no instance is registered yet. If
+            // Returns true only when keep owns the slot, or when no live instance is registered. If
             // another instance holds the slot, keep's whole GameObject is destroyed and false is
             // returned.
-            if (!singletons.ContainsKey(type) || (T)singletons[type] == keep)
+            if (!singletons.ContainsKey(type) || (T)singletons[type] == null || (T)singletons[type] == keep)
             {
                 // DontDestroyOnLoad only applies to root objects, so a parented singleton still
                 // unloads with its scene.

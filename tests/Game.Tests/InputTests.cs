@@ -105,6 +105,14 @@ public class InputTests
         Assert.False(button.interacting);
         Assert.Equal(Color.blue, sprite.color);
         Assert.Equal(new[] { "FIRE1 PRESSED", "FIRE1 RELEASED" }, events);
+
+        List<int> ended = new List<int>();
+        button.onInteractEnd += t => ended.Add(t.fingerId);
+        Input.SetMouseButton(0, true);
+        Engine.Run(0.04f);
+        Input.SetMouseButton(0, false);
+        Engine.Run(0.04f);
+        Assert.Equal(new[] { -1 }, ended);
     }
 
     [Fact]
@@ -138,6 +146,17 @@ public class InputTests
         Debug.logged -= onLog;
         Assert.Equal(2, errors.Count);
         Assert.Empty(events);
+
+        List<string> lines = new List<string>();
+        System.Action<string> onLine = lines.Add;
+        Debug.logged += onLine;
+        Singleton<InputManager>.Instance.SupportedInput = new[] { InputType.DEFAULT, InputType.PS4 };
+        Input.SetButton("Submit", true);
+        Input.SetButton("PS4_P1_X", true);
+        Engine.Step(0.02f);
+        Debug.logged -= onLine;
+        Assert.Contains("CONFIRM PRESSED", events);
+        Assert.Contains(lines, line => line.Contains("PS4_P1_X"));
     }
 
     [Fact]

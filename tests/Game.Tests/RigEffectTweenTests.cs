@@ -147,6 +147,17 @@ public class RigEffectTweenTests
         Assert.True(target.rotation == copy.transform.rotation);
         Near(V(2.36, 0, 0), lag.transform.position);
         Assert.Equal(0f, Quaternion.Angle(Quaternion.Lerp(Quaternion.identity, target.rotation, 0.12f), lag.transform.rotation), 1);
+
+        ObjectMimic turn = Add<ObjectMimic>("Turn");
+        turn.ObjectToMimic = target.gameObject; turn.MimicRotation = true;
+        turn.transform.rotation = Quaternion.Euler(0f, 0f, 50f);
+        target.rotation = Quaternion.Euler(0f, 0f, 20f);
+        On(turn);
+        Engine.Step(0.02f);
+        Assert.True(Quaternion.Euler(0f, 0f, 50f) == turn.transform.rotation);
+        target.rotation = Quaternion.Euler(0f, 0f, 40f);
+        Engine.Step(0.02f);
+        Assert.True(Quaternion.Euler(0f, 0f, 70f) == turn.transform.rotation);
     }
 
     [Fact]

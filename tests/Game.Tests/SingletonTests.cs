@@ -11,6 +11,11 @@ public class SingletonTests
         Engine.Reset();
     }
 
+    public class Kept : MonoBehaviour, ISingleton
+    {
+        private void Awake() { SingletonMono.KeepAlive(this); }
+    }
+
     [Fact]
     public void GameStateManagerIsMadeOnDemandAndKeepsItsBackStack()
     {
@@ -26,9 +31,15 @@ public class SingletonTests
         Assert.Equal(Gamestate.START, states.CurrentState);
         Assert.Equal(new[] { Gamestate.START, Gamestate.OPTIONS, Gamestate.START }, seen);
 
+        Kept first = new GameObject("Kept").AddComponent<Kept>();
         Object.Destroy(states.gameObject);
+        Object.Destroy(first.gameObject);
         Engine.Step(0.02f);
         Assert.NotSame(states, Singleton<GameStateManager>.Instance);
+        Kept second = SingletonMono.Get<Kept>(true);
+        Engine.Step(0.02f);
+        Assert.True(second);
+        Assert.Same(second, SingletonMono.Get<Kept>());
     }
 
     [Fact]

@@ -161,11 +161,11 @@ namespace ValsaNex.InputControl
 
         protected virtual void InteractionEnd()
         {
-
+            InputTouch ended = currentTouch;
             currentTouch = null;
             interacting = false;
             hovering = false;
-            onInteractEnd(currentTouch);
+            onInteractEnd(ended);
         }
 
         public void ForceInteractionEnd()
