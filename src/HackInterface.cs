@@ -124,8 +124,8 @@ public class HackInterface : SingletonBehaviour<HackInterface>
 
     public void OnAttackButtonClick()
     {
-        // Has no effect until a target has been selected.
-        if (lastMessenger == null || lastMessenger.identity == null) return;
+        // Has no effect while no target is connected.
+        if (!targetSelected || lastMessenger == null || lastMessenger.identity == null) return;
         bool isEvil = lastMessenger.identity.agenda.isEvil;
         attackObj.SetActive(true);
         // goodObj means the player hit the evil pedestrian; badObj means the pick was wrong.

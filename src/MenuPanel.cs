@@ -19,6 +19,7 @@ public class MenuPanel : InteractivePanel
 
     public override void InputReceived(InputAction action, InputState state = InputState.UNKNOWN, InputData? data = null)
     {
+        if (!_isActive) { return; }
         if (action == InputAction.DOWN && state == InputState.PRESSED) { NextOption(); }
         if (action == InputAction.UP && state == InputState.PRESSED) { PreviousOption(); }
         if (action == InputAction.CONFIRM && state == InputState.PRESSED) { SelectOption(); }
@@ -114,8 +115,8 @@ public class MenuPanel : InteractivePanel
     #endregion Button Functions
 
     /// <summary>
-    /// A suspended menu stays open with all highlights cleared; only a full deactivate fades it
-    /// out.
+    /// A suspended menu stays open with all highlights cleared and ignores input; only a full
+    /// deactivate fades it out.
     /// </summary>
     public override void DeactivatePanel(bool onlySuspend = false)
     {
@@ -123,9 +124,6 @@ public class MenuPanel : InteractivePanel
         {
             ClearHighlights();
         }
-        else
-        {
-            base.DeactivatePanel(onlySuspend);
-        }
+        base.DeactivatePanel(onlySuspend);
     }
 }

@@ -85,6 +85,11 @@ public class OptionsPanel : InteractivePanel
 			PlayerPrefsUtility.SetBool(initializedKey, true);
 			SaveSettings();
 		}
+		// A slider whose value did not change fired no callback, so unmuting reads these levels.
+		_masterVolume = CalculateVolume(MasterSlider.value/100);
+		_musicVolume = CalculateVolume(MusicSlider.value/100);
+		_sfxVolume = CalculateVolume(SfxSlider.value/100);
+		_uiVolume = CalculateVolume(UiSlider.value/100);
 	}
 	
 	/// <summary>

@@ -11,17 +11,17 @@ public abstract class Panel : MonoBehaviour
     protected bool _isActive;
 
     /// <summary>
-    /// Only a panel whose object is inactive is faded in; an already active panel keeps its
-    /// _isActive flag unchanged.
+    /// Only a panel whose object is inactive is faded in; a suspended panel that is still active
+    /// takes input again.
     /// </summary>
     public virtual void ActivatePanel()
     {
         if (!gameObject.activeSelf) // if not currently active
         {
             FadeScript.FadeIn();
-            _isTransitioning = false;
-            _isActive = true;
         }
+        _isTransitioning = false;
+        _isActive = true;
     }
 
     public virtual void DeactivatePanel(bool onlySuspend = false)

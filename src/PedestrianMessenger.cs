@@ -113,9 +113,13 @@ public class PedestrianMessenger : MonoBehaviour, IFlyingMessageReceiver
             }
         }
 
-        // Throws when no conversation fits; in the meeting branch that can happen even though
-        // HasConversationForRelation passed, since that check only looks at relation
-        // conversations.
+        // In the meeting branch no conversation may fit even though HasConversationForRelation
+        // passed, since that check only looks at relation conversations; a later attempt is made.
+        if (options.Count == 0)
+        {
+            ResetConversationTimer();
+            return;
+        }
         PedestrianConversation chosenConvo = options[UnityEngine.Random.Range(0, options.Count)];
 
 

@@ -51,7 +51,7 @@ public class PedestrianPersonalSpace : MonoBehaviour
                     float correctedDistance = Mathf.Max(0f, distance - minimumRange);
                     float correctedRange = (spaceRange - minimumRange);
                     float percentDistance = 1f - (correctedDistance / correctedRange);
-                    Vector2 push = (Vector2)(towardsOther * percentDistance);
+                    Vector2 push = (Vector2)(towardsOther.normalized * percentDistance * pushForce);
                     movement.PushAway(push);
                 }
             }

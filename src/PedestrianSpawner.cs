@@ -114,8 +114,7 @@ public class PedestrianSpawner : MonoBehaviour
             string place = levelSettings.possibleMeetings.GetPlace();
             string reason = levelSettings.possibleMeetings.GetReason();
 
-            // Time, place and reason are drawn once before this loop and never redrawn inside it,
-            // so a clash on the first pass is repeated on every pass.
+            // A clash with an existing meeting draws time, place and reason again.
             bool fine = false;
             for (int iteration = 10000; !fine && iteration > 0; iteration--)
             {
@@ -128,12 +127,15 @@ public class PedestrianSpawner : MonoBehaviour
                     if (other.time == time && other.place == place && other.reason == reason)
                     {
                         fine = false;
+                        time = levelSettings.possibleMeetings.GetTime();
+                        place = levelSettings.possibleMeetings.GetPlace();
+                        reason = levelSettings.possibleMeetings.GetReason();
                         break;
                     }
                 }
             }
 
-            // When the clash persists, the meeting is dropped silently and the evil agenda may
+            // When every draw clashes, the meeting is dropped silently and the evil agenda may
             // stay unset.
             if (fine)
             {

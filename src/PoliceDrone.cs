@@ -18,16 +18,24 @@ public class PoliceDrone : MonoBehaviour
         }
     }
     /// <summary>
-    /// While the target stays in range, another disconnect is scheduled every frame, so several can
-    /// fire in a row.
+    /// The alert shows while a disconnect is pending, so one is scheduled per alert, and leaving
+    /// range calls it off.
     /// </summary>
     private void ScanForTarget()
     {
         if(Vector3.Distance(transform.position, currentConnectedPedestrian.position) < scanRadius)
         {
-            alertEffect.SetActive(true);
-            // Gives the player one second of warning before the connection is cut.
-            Invoke("DisconnectConnection", 1);
+            if (!alertEffect.activeSelf)
+            {
+                alertEffect.SetActive(true);
+                // Gives the player one second of warning before the connection is cut.
+                Invoke("DisconnectConnection", 1);
+            }
+        }
+        else if (alertEffect.activeSelf)
+        {
+            alertEffect.SetActive(false);
+            CancelInvoke("DisconnectConnection");
         }
     }
 

@@ -3,8 +3,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Tracks hover so HoverOn and HoverOff fire once per pointer entry and exit, and not while the
-/// button is non-interactable.
+/// Tracks hover so HoverOn and HoverOff fire once per pointer entry and exit; HoverOn does not
+/// fire while the button is non-interactable.
 /// </summary>
 public class UIBaseButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
@@ -36,10 +36,8 @@ public class UIBaseButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        // Disabling the button while hovered leaves hovering set, so the next entry does not fire
+        // Also ends a hover when the button was disabled while hovered, so the next entry fires
         // HoverOn.
-        if (!button.interactable) return;
-
         if (hovering)
         {
             hovering = false;

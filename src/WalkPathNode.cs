@@ -99,22 +99,21 @@ public class WalkPathNode : MonoBehaviour
                     // check if the angle is close enough to determine an overlap
                     if (marginalAngle <= connectionAngle)
                     {
-                        blocked = true;
-
                         // make sure the saved instance is the closest
                         if (sqrmag < kvp.Value)
                         {
-                            shouldRemove = kvp.Key;
-                            // Clears the block only when closer than the last clashing node
-                            // checked, so which older link is replaced depends on dictionary
-                            // order.
-                            blocked = false; // closer: replace the old one
+                            shouldRemove = kvp.Key; // closer: replace the old one
+                        }
+                        else
+                        {
+                            // A closer clashing link blocks the new one, whatever the order.
+                            blocked = true;
                         }
                     }
                 }
 
-                // remove farther instance
-                if (shouldRemove != null)
+                // remove farther instance, unless the new one is blocked
+                if (shouldRemove != null && !blocked)
                 {
                     adjNodes.Remove(shouldRemove);
                     // Removes by value, so when two neighbours sit at exactly the same squared

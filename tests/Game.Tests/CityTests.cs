@@ -113,6 +113,24 @@ public class CityTests : System.IDisposable
         Assert.NotNull(next);
         Assert.True(Vector3.Distance(movement.transform.position, next.transform.position) < 30f);
         Assert.InRange(Time.time - setAt, (distance - 30f) / movement.speed, (distance + 30f) / movement.speed + 1f);
+
+        // Two walkers alone push each other apart, harder the closer they stand.
+        PedestrianPersonalSpace[] pair = Object.FindObjectsOfType<PedestrianPersonalSpace>().Take(2).ToArray();
+        float Push(float apart)
+        {
+            foreach (PedestrianPersonalSpace space in pair)
+            {
+                space.movement.enabled = false;
+                space.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            }
+            pair[0].transform.position = new Vector3(5000f, 5000f, 0f);
+            pair[1].transform.position = new Vector3(5000f + apart, 5000f, 0f);
+            Engine.Step(1f / 60f);
+            return -pair[0].GetComponent<Rigidbody2D>().velocity.x;
+        }
+        float apart20 = Push(20f);
+        Assert.True(apart20 > 0f);
+        Assert.True(Push(2f) > apart20);
     }
 
     [Fact]
@@ -133,6 +151,13 @@ public class CityTests : System.IDisposable
         Engine.Run(20f);
         Assert.True(arrived.Count > 5);
         Assert.All(arrived, message => Assert.DoesNotMatch("<\\d>|ERROR", message));
+
+        // With only partner talk in the meetings, a talk with someone else is tried again later.
+        PedestrianMessenger planner = Object.FindObjectsOfType<PedestrianMessenger>()
+            .First(m => m.identity.agenda.hasMeeting && m.identity.relations.Count > 1);
+        spawner.levelSettings.possibleMeetings.meetingConvos.ForEach(c => c.sameMeeting = true);
+        planner.StartConversationWithRelation(planner.identity.relations.First(r => r.other != planner.identity.agenda.meetingWho.identity));
+        Assert.True(planner.conversationTimer.isRunning);
     }
 
     [Fact]
@@ -169,14 +194,24 @@ public class CityTests : System.IDisposable
         Engine.Run(1f);
         Assert.Empty(Object.FindObjectsOfType<ConstantConnection>());
 
-        // The drone cuts a connection within its scan radius a second later.
+        // The drone cuts a connection within its scan radius a second later, unless it leaves first.
         Click(person);
         drone.enabled = true;
-        person.transform.position = drone.transform.position;
-        Engine.Step(1f / 60f);
-        Assert.True(drone.alertEffect.activeSelf);
-        Assert.NotNull(hack.GetCurrentTargetTransform());
-        Engine.Run(1.1f);
+        for (int frame = 0; frame < 157; frame++)
+        {
+            person.transform.position = drone.transform.position + (frame >= 30 && frame < 90 ? new Vector3(600f, 0f, 0f) : Vector3.zero);
+            Engine.Step(1f / 60f);
+            if (frame == 89)
+            {
+                Assert.False(drone.alertEffect.activeSelf);
+                Assert.NotNull(hack.GetCurrentTargetTransform());
+            }
+            if (frame == 90)
+            {
+                Assert.True(drone.alertEffect.activeSelf);
+                Assert.NotNull(hack.GetCurrentTargetTransform());
+            }
+        }
         Assert.Null(hack.GetCurrentTargetTransform());
 
         hack.TargetSelected(spawner.evilAgenda.identity);

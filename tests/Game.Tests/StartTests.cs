@@ -131,9 +131,17 @@ public class StartTests : IDisposable
         Assert.Equal(-80f, music);
         Assert.False(options.MusicSlider.interactable);
 
+        // The menu under the options takes no keys, and takes them again once it is back.
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Assert.Equal(Gamestate.OPTIONS, GameStateManager.Instance.CurrentState);
         Click("Return");
         Assert.Equal(Gamestate.START, GameStateManager.Instance.CurrentState);
         Assert.False(options.gameObject.activeSelf);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Assert.Equal(Gamestate.OPTIONS, GameStateManager.Instance.CurrentState);
 
         Launch();
         options = SceneBuilder.Options;
