@@ -98,9 +98,11 @@ namespace DorsaNix
                         }
                         else if (!onlyPooled)
                         {
-                            // This new instance is neither renamed nor placed under ActiveObjects.
-                            // Its "(Clone)" name is still accepted by PoolObject.
-                            return (GameObject)Instantiate(objectPrefabs[i]);
+                            // This new instance is not renamed; its "(Clone)" name is still
+                            // accepted by PoolObject. Under ActiveObjects, RepoolAll returns it.
+                            GameObject newObj = (GameObject)Instantiate(objectPrefabs[i]);
+                            newObj.transform.parent = ActiveObjects.transform;
+                            return newObj;
                         }
                     // The search stops at the first name match even when its pool is empty. The
                     // method returns null when no name matches or when onlyPooled blocks a new

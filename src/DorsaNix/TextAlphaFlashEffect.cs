@@ -47,7 +47,8 @@ namespace DorsaNix
 
         void OnEnable()
         {
-            if (PlayOnEnable)
+            // The first enable comes before DelayedInit, which starts the fade itself.
+            if (PlayOnEnable && _target != null)
             {
                 DoFade();
             }
@@ -119,7 +120,8 @@ namespace DorsaNix
 
         public override void ResetEffect()
         {
-            // Restores the colour read in DelayedInit.
+            // Restores the renderer alpha that the fade changes and the colour read in DelayedInit.
+            _target.CrossFadeAlpha(1f, 0f, true);
             _target.color = _startColor;
         }
     }

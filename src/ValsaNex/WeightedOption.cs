@@ -95,8 +95,9 @@ public class WeightedOption : IWeightedOption {
 
 public static class WeightedOptionExtensionMethods {
 	/// <summary>
-	/// Rolls in [0, total) and walks the running sum, e.g. weights 1 and 3 give the second option a
-	/// 3 in 4 chance. Returns default(T) when nothing qualifies.
+	/// Rolls in [0, total] and walks the running sum, e.g. weights 1 and 3 give the second option a
+	/// 3 in 4 chance; a roll of total takes the last option. Returns default(T) when nothing
+	/// qualifies.
 	/// </summary>
 	public static T GetOption<T>(this List<T> options, object caller = null) where T : IWeightedOption {
 		float totalWeight = 0f;
@@ -114,7 +115,7 @@ public static class WeightedOptionExtensionMethods {
 				buildUp += options[i].GetWeight();
 
 				// Strict less-than keeps a zero-weight option from being picked at its boundary.
-				if(roll < buildUp) {
+				if(roll < buildUp || buildUp >= totalWeight) {
 					return options[i];
 				}
 			}

@@ -44,7 +44,6 @@ public class InputTests
         protected override void FirstInput(Vector3 p) { first.Add(p); }
         protected override void InteractOnPosition(Vector3 p) { moves.Add(p); }
         protected override void EndInput(Vector3 p) { ends.Add(p); }
-        private void OnDestroy() { InputTouchControl.onTouchStarted -= NewTouch; }
     }
 
     static T Make<T>(string name, int priority, bool take, List<string> log) where T : Component
@@ -325,6 +324,10 @@ public class InputTests
         Assert.Equal(new[] { new Vector3(3f, -1f, 0f) }, tracker.ends);
         Object.Destroy(go);
         Engine.Step(0.02f);
+        // A destroyed controller no longer hears new touches.
+        Input.SetTouches(Finger(2, 5f, 5f, TouchPhase.Began));
+        Engine.Step(0.02f);
+        Assert.Single(tracker.first);
     }
 
     [Fact]

@@ -258,10 +258,15 @@ public class RigEffectTweenTests
         Random.InitState(5);
         Color next = new Color(Random.value, Random.value, Random.value);
         Random.InitState(5);
+        List<string> errors = new List<string>();
+        System.Action<string> onLog = line => { if (line.StartsWith("Error")) errors.Add(line); };
+        Debug.logged += onLog;
         On(fade, flashText, roulette, shifter);
 
         Engine.Step(0.05f);
         Engine.Step(0.05f);
+        Debug.logged -= onLog;
+        Assert.Empty(errors);
         fade.StartEffect();
         Assert.Equal(0f, flashText.crossFadeAlpha);
         Engine.Run(0.4f, 0.1f);
@@ -277,6 +282,9 @@ public class RigEffectTweenTests
         Engine.Run(0.7f, 0.1f);
         Assert.Equal(0f, flashText.crossFadeAlpha);
         Assert.False(fade.gameObject.activeSelf);
+        flash.StopEffect();
+        flash.ResetEffect();
+        Assert.Equal(1f, flashText.crossFadeAlpha);
     }
 
     [Fact]
@@ -350,6 +358,14 @@ public class RigEffectTweenTests
         Engine.Step(0.13f);
         Assert.Same(anim.frames[0], view.sprite);
         Assert.True(anim.isAnimating);
+
+        // A hitch that spans the whole unlooped run stops it once.
+        anim.loop = false;
+        anim.playBackSpeed = 1f;
+        anim.Animate(0);
+        events.Clear();
+        Engine.Step(0.5f);
+        Assert.Equal(new[] { "1", "2", "stop", "3" }, events);
     }
 
     [Fact]

@@ -210,7 +210,7 @@ public class SoundMusicTests : System.IDisposable
 
         slider.value = 0.5f;
         Engine.Run(0.05f);
-        Assert.Equal(20f * Mathf.Log(0.5f), Mixer(mixer, "SfxVolume"), 3);
+        Assert.Equal(-6.021f, Mixer(mixer, "SfxVolume"), 3);
         Assert.Equal("50%", text.text);
         Assert.True(toggle.isOn);
 
@@ -237,7 +237,6 @@ public class SoundMusicTests : System.IDisposable
     [Fact]
     public void SavedVolumesReturnOnANewMixerAndSlowMotionBendsThePitch()
     {
-        typeof(SoundVolumeCheck).GetField("checkedVolumes", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         AudioMixer mixer = new AudioMixer { name = "Master" };
         SoundManager.SetVolume(mixer, "Music", 0.5f);
         SoundManager.SetVolume(mixer, "Sfx", 0f);
@@ -254,7 +253,7 @@ public class SoundMusicTests : System.IDisposable
         slomo.gamePitchParameter = "Pitch";
         go.SetActive(true);
 
-        Assert.Equal(20f * Mathf.Log(0.5f), Mixer(loaded, "Music"), 3);
+        Assert.Equal(-6.021f, Mixer(loaded, "Music"), 3);
         Assert.Equal(-200f, Mixer(loaded, "Sfx"));
         Assert.Equal(0f, Mixer(loaded, "Voice"));
         Assert.Equal(1f, Mixer(loaded, "Pitch"));

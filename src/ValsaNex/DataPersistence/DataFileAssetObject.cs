@@ -77,8 +77,8 @@ namespace ValsaNex.DataPersistence {
 
 			cache.data.Add(dataObj);
 			// The file is flagged changed when nothing was loaded for this object, so its fresh
-			// data gets written on quit.
-			cache.file.changed = !cache.file.data.LoadSingleData (dataObj); 
+			// data gets written on quit; a flag set earlier stays.
+			cache.file.changed |= !cache.file.data.LoadSingleData (dataObj); 
 		}
 
 		private void DataChanged() {

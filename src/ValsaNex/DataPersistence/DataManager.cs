@@ -114,9 +114,8 @@ namespace ValsaNex.DataPersistence {
 		#region PRIVATE METHODS
 		private T InstanceGetDataFile<T>(T dataFile) where T : DataFile, new() {
 			for(int i = 0; i < dataFiles.Count; i ++) {
-				// Matches by type, not file name, so two files of one type share the first
-				// instance loaded.
-				if(dataFiles[i].GetType().IsOfType(typeof(T))) {
+				// Matches by type and, when a file is passed in, by its file name.
+				if(dataFiles[i].GetType().IsOfType(typeof(T)) && (dataFile == null || dataFiles[i].fileName == dataFile.fileName)) {
 					return (T)dataFiles[i];
 				}
 			}

@@ -41,9 +41,10 @@ namespace ValsaNex.DataPersistence
         public void Save<T>(string path, T dataFile) where T : DataFile
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream newSave = File.Open(path, FileMode.OpenOrCreate);
-            bf.Serialize(newSave, dataFile);
-            newSave.Close();
+            using (FileStream newSave = File.Open(path, FileMode.OpenOrCreate))
+            {
+                bf.Serialize(newSave, dataFile);
+            }
         }
     }
 }

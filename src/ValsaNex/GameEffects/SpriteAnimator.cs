@@ -108,8 +108,8 @@ namespace ValsaNex.GameEffects {
 					if ( frameInterval>0 && playBackSpeed !=0 ){
 						intervalLeft -= Time.deltaTime*1000*playBackSpeed;// Tick
 						// Loops rather than steps once, so a long frame or high speed can skip
-						// several frames and fire onFrame for each.
-						while (intervalLeft<=0){
+						// several frames and fire onFrame for each, until a stop.
+						while (intervalLeft<=0 && animating){
 							intervalLeft+=frameInterval;
 							frameIndex++;
 							if (frameIndex >= frames.Count){
@@ -130,7 +130,7 @@ namespace ValsaNex.GameEffects {
 
 						// Only reached with a negative playBackSpeed, where intervalLeft grows.
 						// Each whole interval above frameInterval steps one frame back.
-						while (intervalLeft>frameInterval){
+						while (intervalLeft>frameInterval && animating){
 							intervalLeft-=frameInterval;
 							frameIndex--;
 							if (frameIndex < 0){

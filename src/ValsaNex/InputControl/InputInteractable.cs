@@ -108,7 +108,7 @@ namespace ValsaNex.InputControl
                 if (!hovering && hoveringTimeout == 0)
                 {
                     hovering = true;
-                    onHoverStart(currentTouch);
+                    onHoverStart(t);
                 }
                 hoveringTimeout = 2;
                 return consumes;

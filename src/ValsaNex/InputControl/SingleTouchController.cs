@@ -20,9 +20,13 @@ namespace ValsaNex.InputControl
 
         protected virtual void InputAwake()
         {
-            // Subscribes to a static event on every Awake and never unsubscribes here, so the
-            // handler outlives this component's lifetime.
+            // Subscribes to a static event on every Awake; OnDestroy unsubscribes.
             InputTouchControl.onTouchStarted += NewTouch;
+        }
+
+        private void OnDestroy()
+        {
+            InputTouchControl.onTouchStarted -= NewTouch;
         }
 
         protected virtual void NewTouch(InputTouch touch)

@@ -217,7 +217,7 @@ namespace ValsaNex.ObjectPooling
 				poolObj.transform.parent = transform;
 
 				//Notify components using IPoolAttachment of return event
-				IPoolAttachment[] attachments = poolObj.gameObject.GetComponentsInChildren<IPoolAttachment>();
+				IPoolAttachment[] attachments = poolObj.gameObject.GetComponentsInChildren<IPoolAttachment>(true);
 				for(int i = 0; i < attachments.Length; i++)
 				{
 					attachments[i].ObjectReturned(poolObj);

@@ -47,7 +47,7 @@ namespace ValsaNex.SoundControl
 
                 // Starts silent and fades in through Update unless the fade time is 0.
                 trackVolume = 0f;
-                layerVolume = layerActive ? 1 : 0;
+                layerVolume = (track.singleLayer || layerActive) ? 1 : 0;
 
                 musicLayer = layer;
 

@@ -14,9 +14,8 @@ namespace ValsaNex.SoundControl
 		public static void SetVolumeParameter(this AudioMixer mixer, string parameter, float volume)
 		{
 			//A volume of 0 or below is set far under the audible range, closest to an actual mute feature
-			float volumeDB = volume > 0 ? (20 * Mathf.Log(volume)) : -200;
-			// Mathf.Log is the natural log. For example 1 gives 0 dB, 0.5 gives about -13.9 dB,
-			// and 0 or less gives -200 dB.
+			float volumeDB = volume > 0 ? (20 * Mathf.Log10(volume)) : -200;
+			// For example 1 gives 0 dB, 0.5 gives about -6 dB, and 0 or less gives -200 dB.
 			mixer.SetFloat(parameter, volumeDB);
 		}
 	}

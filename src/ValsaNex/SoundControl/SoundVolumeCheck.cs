@@ -11,16 +11,15 @@ namespace ValsaNex.SoundControl
 	public class SoundVolumeCheck : MonoBehaviour
 	{
 		/// <summary>
-		/// Checks to see if checked, and if not, checks mixers
+		/// Checks to see if checked, and if not, checks this check's mixer
 		/// </summary>
-		private static bool checkedVolumes = false;
+		private bool checkedVolumes = false;
 		public AudioMixer mixer;
 		//List of volume parameters to check in the mixer
 		public List<string> volumeParameters;
 
 		/// <summary>
-		/// The flag is static, so only the first SoundVolumeCheck to wake runs this. Mixers that
-		/// wake later in the same session are skipped.
+		/// Each SoundVolumeCheck checks its own mixer when it wakes.
 		/// </summary>
 		private void Awake()
 		{
