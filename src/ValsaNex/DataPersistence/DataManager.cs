@@ -17,7 +17,7 @@ namespace ValsaNex.DataPersistence {
 	}
 
 	/// <summary>
-	/// Keeps one loaded instance per file type, writes changed files on quit and records every
+	/// Keeps one loaded instance per file, writes changed files on quit and records every
 	/// saved file for progress resets.
 	/// </summary>
 	public class DataManager : Singleton<DataManager, DataConfig> { //▪ Script designed to save and load data files
