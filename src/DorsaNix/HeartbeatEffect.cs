@@ -64,7 +64,7 @@ namespace DorsaNix
 			{
 				this._nextScale.z = this._startSize.z;
 			}
-			this._target.transform.localScale = this._nextScale;
+			this._target.localScale = this._nextScale;
 		}
 
 		public override void ResetEffect()

@@ -55,7 +55,7 @@ namespace DorsaNix
 
                 for (int n = 0; n < bufferAmount; n++)
                 {
-                    GameObject newObj = Instantiate(obj) as GameObject;
+                    GameObject newObj = Instantiate(obj);
                     // Giving the instance the prefab's name without "(Clone)" makes it match its
                     // prefab in PoolObject.
                     newObj.name = obj.name;
@@ -100,7 +100,7 @@ namespace DorsaNix
                         {
                             // This new instance is not renamed; its "(Clone)" name is still
                             // accepted by PoolObject. Under ActiveObjects, RepoolAll returns it.
-                            GameObject newObj = (GameObject)Instantiate(objectPrefabs[i]);
+                            GameObject newObj = Instantiate(objectPrefabs[i]);
                             newObj.transform.parent = ActiveObjects.transform;
                             return newObj;
                         }
@@ -166,7 +166,7 @@ namespace DorsaNix
                 for (int i = 0; i < objectsToRepool.Length; i++)
                 {
                     // Children whose name matches no prefab stay under ActiveObjects.
-                    PoolObject(objectsToRepool[i].gameObject);
+                    PoolObject(objectsToRepool[i]);
                 }
 
             }

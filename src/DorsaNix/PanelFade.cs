@@ -46,7 +46,6 @@ namespace DorsaNix
 				base.gameObject.SetActive(true);
 			}
 			float timer = 0f;
-			float alpha = 0f;
 			if (this.FadeInDuration != 0f)
 			{
 				// The last step can exceed 1 when timer passes the duration. The curve is
@@ -54,8 +53,7 @@ namespace DorsaNix
 				while (timer < this.FadeInDuration)
 				{
 					timer += Time.unscaledDeltaTime;
-					alpha = Mathf.Lerp(0f, 1f, this.FadeSmoothness.Evaluate(timer / this.FadeInDuration));
-					this.CanvasGroupComponent.alpha = alpha;
+					this.CanvasGroupComponent.alpha = Mathf.Lerp(0f, 1f, this.FadeSmoothness.Evaluate(timer / this.FadeInDuration));
 					yield return null;
 				}
 			}
@@ -69,14 +67,12 @@ namespace DorsaNix
 		public IEnumerator FadeOutCoroutine()
 		{
 			float timer = 0f;
-			float alpha = 1f;
 			if (this.FadeOutDuration != 0f)
 			{
 				while (timer < this.FadeOutDuration)
 				{
 					timer += Time.unscaledDeltaTime;
-					alpha = Mathf.Lerp(1f, 0f, this.FadeSmoothness.Evaluate(timer / this.FadeOutDuration));
-					this.CanvasGroupComponent.alpha = alpha;
+					this.CanvasGroupComponent.alpha = Mathf.Lerp(1f, 0f, this.FadeSmoothness.Evaluate(timer / this.FadeOutDuration));
 					yield return null;
 				}
 			}

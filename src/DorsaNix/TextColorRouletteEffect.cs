@@ -72,8 +72,7 @@ namespace DorsaNix
         {
             // Each channel is uniform in 0..1. Alpha is left at the constructor default of 1, so
             // the text turns fully opaque.
-            Color randColor = new Color(Random.value, Random.value, Random.value);
-            return randColor;
+            return new Color(Random.value, Random.value, Random.value);
         }
 
         //Called to start the color roulette!

@@ -11,11 +11,11 @@ namespace DorsaNix
 		public void Initialize()
 		{
 			this._target = base.transform;
-			this._startPosition = this._target.transform.position;
+			this._startPosition = this._target.position;
 			// Rotation is stored as Euler angles and rebuilt on reset, so it can differ in
 			// representation from the original quaternion.
-			this._startRotation = this._target.transform.rotation.eulerAngles;
-			this._startSize = this._target.transform.localScale;
+			this._startRotation = this._target.rotation.eulerAngles;
+			this._startSize = this._target.localScale;
 		}
 
 		public override void StartEffect()
