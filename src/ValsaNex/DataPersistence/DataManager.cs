@@ -176,35 +176,35 @@ namespace ValsaNex.DataPersistence {
 			}
 		}
 		
-		private void RememberSavedFile(DataFile dataObject){
+		private void RememberSavedFile(DataFile dataFile){
 			if(savedDataFiles.savedFileBasics == null) {
 				savedDataFiles.savedFileBasics = new List<RememberedFile> ();
 			}
 			
 			// The registry file is not recorded in itself, which also stops Save from recursing
 			// here.
-			if(dataObject != savedDataFiles){
+			if(dataFile != savedDataFiles){
 				bool hasChanged = false;
-				RememberedFile lastments = null;
+				RememberedFile rememberedFile = null;
 
 				for (int i = 0; i < savedDataFiles.savedFileBasics.Count; i++) {
-					if(savedDataFiles.savedFileBasics [i].fileName == dataObject.fileName) {
-						lastments = savedDataFiles.savedFileBasics[i];
-						if (lastments.deletable != dataObject.deleteable) {
+					if(savedDataFiles.savedFileBasics [i].fileName == dataFile.fileName) {
+						rememberedFile = savedDataFiles.savedFileBasics[i];
+						if (rememberedFile.deletable != dataFile.deleteable) {
 							hasChanged = true; 
-							lastments.deletable = dataObject.deleteable;
+							rememberedFile.deletable = dataFile.deleteable;
 						}
 						break;
 					}
 				}
 
-				if (lastments == null) {
+				if (rememberedFile == null) {
 					hasChanged = true;
-					lastments = new RememberedFile () {
-						fileName = dataObject.fileName,
-                    	deletable = dataObject.deleteable
+					rememberedFile = new RememberedFile () {
+						fileName = dataFile.fileName,
+                    	deletable = dataFile.deleteable
 					};
-					savedDataFiles.savedFileBasics.Add (lastments);
+					savedDataFiles.savedFileBasics.Add (rememberedFile);
 				}
 
 				// The registry is written only when an entry is new or its deletable flag changed.

@@ -76,12 +76,12 @@ namespace ValsaNex.InputControl
             var inputTouches = Input.touches;
             for (int i = 0; i < inputTouches.Length; i++)
             {
-                bool hit = true;
+                bool isNew = true;
                 for (int k = 0; k < touches.Count; k++)
                 {
                     if (touches[k].fingerId == inputTouches[i].fingerId)
                     {
-                        hit = false;
+                        isNew = false;
                         touches[k].UpdateTouch(inputTouches[i]);
                         UpdateTouch(touches[k]);
 
@@ -94,7 +94,7 @@ namespace ValsaNex.InputControl
                     }
                 }
 
-                if (hit)
+                if (isNew)
                 {
                     InputTouch newTouch = new InputTouch();
                     newTouch.UpdateTouch(inputTouches[i]);
@@ -143,9 +143,9 @@ namespace ValsaNex.InputControl
                 }
                 else
                 {
-                    var newMousePos = Input.mousePosition - lastMousePos;
-                    var newPhase = newMousePos == Vector3.zero ? TouchPhase.Stationary : TouchPhase.Moved;
-                    this.mouseTouch.UpdateMouse(newPhase, Input.mousePosition, newMousePos); // let's update this touch
+                    var mouseDelta = Input.mousePosition - lastMousePos;
+                    var newPhase = mouseDelta == Vector3.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+                    this.mouseTouch.UpdateMouse(newPhase, Input.mousePosition, mouseDelta); // let's update this touch
                     UpdateTouch(this.mouseTouch); // let's update listeners
                     lastMousePos = Input.mousePosition;
                 }
