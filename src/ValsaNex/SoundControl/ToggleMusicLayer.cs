@@ -18,8 +18,7 @@ namespace ValsaNex.SoundControl
             }
             else
             {
-                // GetPlayerWithDepth returns an existing or a newly created player, never null in
-                // the shown code.
+                // GetPlayerWithDepth returns an existing or a newly created player, never null.
                 MusicTrackPlayer player = MusicManager.GetPlayerWithDepth(depth);
                 if (player != null)
                 {
