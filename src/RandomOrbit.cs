@@ -19,7 +19,7 @@ public class RandomOrbit : MonoBehaviour
 		{
 			// Adds up to 35 extra units of distance on a 30 s cycle. Cubing the 0..1 cosine keeps
 			// it near the base distance most of the time.
-			this._orbitDistance = this.OrbitDistance + Mathf.Pow(Mathf.Cos(Time.time * 3.1415927f / 15f) * 0.5f + 0.5f, 3f) * 35f;
+			this._orbitDistance = this.OrbitDistance + Mathf.Pow(Mathf.Cos(Time.time * Mathf.PI / 15f) * 0.5f + 0.5f, 3f) * 35f;
 		}
 		else
 		{

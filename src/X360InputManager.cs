@@ -57,10 +57,8 @@ public class X360InputManager : Singleton<X360InputManager>
 	private void Awake()
 	{
 		this._controllers = new X360ControllerData[2];
-		X360ControllerData item = new X360ControllerData();
-		X360ControllerData item2 = new X360ControllerData();
-		this._controllers[0] = item;
-		this._controllers[1] = item2;
+		this._controllers[0] = new X360ControllerData();
+		this._controllers[1] = new X360ControllerData();
 	}
 
 	private void Update()
@@ -101,7 +99,7 @@ public class X360InputManager : Singleton<X360InputManager>
 		{
 			pName = X360InputManager.P2Name;
 		}
-		// CheckP1MenuSelect reads the left stick through this field, so it must be set before that
+		// UpdateLeftThumb reads the left stick through this field, so it must be set before that
 		// call.
 		this._currentGamePadString = pName;
 		if (Input.GetButtonDown(pName + "_A"))
@@ -244,23 +242,22 @@ public class X360InputManager : Singleton<X360InputManager>
 				down = false
 			});
 		}
-		// Triggers are axes, not buttons. Their edges are turned into L2/R2 events by the bumper
+		// Triggers are axes, not buttons. Their edges are turned into L2/R2 events by the trigger
 		// checks.
-		float axis = Input.GetAxis(pName + "_L2");
-		this._controllers[(int)gamepad].L2 = axis;
-		this.CheckLeftBumperDownState(gamepad, axis);
-		float axis2 = Input.GetAxis(pName + "_R2");
-		this._controllers[(int)gamepad].R2 = axis2;
-		this.CheckRightBumperDownState(gamepad, axis2);
-		this.CheckP1MenuSelect(gamepad);
+		float leftTrigger = Input.GetAxis(pName + "_L2");
+		this._controllers[(int)gamepad].L2 = leftTrigger;
+		this.CheckLeftTriggerDownState(gamepad, leftTrigger);
+		float rightTrigger = Input.GetAxis(pName + "_R2");
+		this._controllers[(int)gamepad].R2 = rightTrigger;
+		this.CheckRightTriggerDownState(gamepad, rightTrigger);
+		this.UpdateLeftThumb(gamepad);
 		// If either axis passes the deadzone, both raw values are kept. Inside the deadzone the
 		// stick reports exactly zero.
 		if (Mathf.Abs(Input.GetAxis(pName + "_RightHorizontal")) > this.DeadzoneBuffer || Mathf.Abs(Input.GetAxis(pName + "_RightVertical")) > this.DeadzoneBuffer)
 		{
-			float axis3 = Input.GetAxis(pName + "_RightHorizontal");
-			float axis4 = Input.GetAxis(pName + "_RightVertical");
-			Vector2 rightThumb = new Vector2(axis3, axis4);
-			this._controllers[(int)gamepad].RightThumb = rightThumb;
+			float horizontal = Input.GetAxis(pName + "_RightHorizontal");
+			float vertical = Input.GetAxis(pName + "_RightVertical");
+			this._controllers[(int)gamepad].RightThumb = new Vector2(horizontal, vertical);
 		}
 		else
 		{
@@ -273,23 +270,22 @@ public class X360InputManager : Singleton<X360InputManager>
 	private bool _verticalAxisP2Down;
 
 	/// <summary>
-	/// Handles the left stick for either pad, despite the name. It uses the same per-axis deadzone
+	/// Handles the left stick for either pad. It uses the same per-axis deadzone
 	/// test as the right stick.
 	/// </summary>
-	private void CheckP1MenuSelect(Gamepad gamepad)
+	private void UpdateLeftThumb(Gamepad gamepad)
 	{
 		if (gamepad == Gamepad.P1)
 		{
 			if (Mathf.Abs(Input.GetAxis(this._currentGamePadString + "_LeftHorizontal")) > this.DeadzoneBuffer || Mathf.Abs(Input.GetAxis(this._currentGamePadString + "_LeftVertical")) > this.DeadzoneBuffer)
 			{
-				float axis = Input.GetAxis(this._currentGamePadString + "_LeftHorizontal");
-				float axis2 = Input.GetAxis(this._currentGamePadString + "_LeftVertical");
-				Vector2 leftThumb = new Vector2(axis, axis2);
+				float horizontal = Input.GetAxis(this._currentGamePadString + "_LeftHorizontal");
+				float vertical = Input.GetAxis(this._currentGamePadString + "_LeftVertical");
 				if (!this._verticalAxisP1Down)
 				{
 					this._verticalAxisP1Down = true;
 				}
-				this._controllers[(int)gamepad].LeftThumb = leftThumb;
+				this._controllers[(int)gamepad].LeftThumb = new Vector2(horizontal, vertical);
 			}
 			else
 			{
@@ -301,14 +297,13 @@ public class X360InputManager : Singleton<X360InputManager>
 		{
 			if (Mathf.Abs(Input.GetAxis(this._currentGamePadString + "_LeftHorizontal")) > this.DeadzoneBuffer || Mathf.Abs(Input.GetAxis(this._currentGamePadString + "_LeftVertical")) > this.DeadzoneBuffer)
 			{
-				float axis3 = Input.GetAxis(this._currentGamePadString + "_LeftHorizontal");
-				float axis4 = Input.GetAxis(this._currentGamePadString + "_LeftVertical");
-				Vector2 leftThumb2 = new Vector2(axis3, axis4);
+				float horizontal = Input.GetAxis(this._currentGamePadString + "_LeftHorizontal");
+				float vertical = Input.GetAxis(this._currentGamePadString + "_LeftVertical");
 				if (!this._verticalAxisP2Down)
 				{
 					this._verticalAxisP2Down = true;
 				}
-				this._controllers[(int)gamepad].LeftThumb = leftThumb2;
+				this._controllers[(int)gamepad].LeftThumb = new Vector2(horizontal, vertical);
 			}
 			else
 			{
@@ -322,7 +317,7 @@ public class X360InputManager : Singleton<X360InputManager>
 	/// Fires the down event when the value first rises above 0 and the up event when it falls back
 	/// to 0 or below. The _isDown flags stop this from firing again on every frame.
 	/// </summary>
-	private void CheckLeftBumperDownState(Gamepad pad, float padValue)
+	private void CheckLeftTriggerDownState(Gamepad pad, float padValue)
 	{
 		if (pad == Gamepad.P1)
 		{
@@ -382,7 +377,7 @@ public class X360InputManager : Singleton<X360InputManager>
 		}
 	}
 
-	private void CheckRightBumperDownState(Gamepad pad, float padValue)
+	private void CheckRightTriggerDownState(Gamepad pad, float padValue)
 	{
 		if (pad == Gamepad.P1)
 		{
