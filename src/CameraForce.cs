@@ -92,14 +92,7 @@ public class CameraForce : MonoBehaviour
 
 	public void AddForce(Vector3 target, float factor = 1f)
 	{
-		Debug.Log(string.Concat(new object[]
-		{
-			"AddForce(",
-			target,
-			", ",
-			factor,
-			")"
-		}));
+		Debug.Log("AddForce(" + target + ", " + factor + ")");
 		this._forceVector = target - this._forceOrigin.position;
 		// Moves the camera opposite the direction toward target, by factor units. For example, a
 		// target 3 units along +x with factor 2 puts the camera 2 units along -x.

@@ -13,7 +13,6 @@ public class CameraOffset : MonoBehaviour
 		this._mousePos = Vector2.zero;
 		this._offsetPos = Vector3.zero;
 		this._targetPos = Vector3.zero;
-		this._mousePos = Vector2.zero;
 		this._mouseRelativePosition = Vector2.zero;
 		this._heightPaddingPixels = 0f;
 		this._widthPaddingPixels = 0f;
@@ -60,10 +59,10 @@ public class CameraOffset : MonoBehaviour
 	{
 		// The margin is split between both edges. For example, 0.3 on a 1000 px height leaves 150
 		// px per side and a 700 px active band.
-		this._heightPaddingPixels = (float)Screen.height * this.OffsetboxScreenmargin / 2f;
-		this._widthPaddingPixels = (float)Screen.width * this.OffsetboxScreenmargin / 2f;
-		this._totalHeight = (float)Screen.height - this._heightPaddingPixels * 2f;
-		this._totalWidth = (float)Screen.width - this._widthPaddingPixels * 2f;
+		this._heightPaddingPixels = Screen.height * this.OffsetboxScreenmargin / 2f;
+		this._widthPaddingPixels = Screen.width * this.OffsetboxScreenmargin / 2f;
+		this._totalHeight = Screen.height - this._heightPaddingPixels * 2f;
+		this._totalWidth = Screen.width - this._widthPaddingPixels * 2f;
 		// Maps the active band to 0..1. Values outside the band fall below 0 or above 1 and are
 		// clamped later.
 		this._mousePos.x = (Input.mousePosition.x - this._widthPaddingPixels) / this._totalWidth;

@@ -8,7 +8,7 @@ public class DebugPanel : InteractivePanel
         Singleton<GameStateManager>.Instance.GoToPreviousState();
     }
 
-    public override void InputReceived(InputAction action, InputState state = InputState.UNKNOWN, InputData? data = default(InputData?))
+    public override void InputReceived(InputAction action, InputState state = InputState.UNKNOWN, InputData? data = null)
     {
     }
 }

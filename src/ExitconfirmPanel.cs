@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ExitconfirmPanel : InteractivePanel
 {
-    public override void InputReceived(InputAction action, InputState state = InputState.UNKNOWN, InputData? data = default(InputData?))
+    public override void InputReceived(InputAction action, InputState state = InputState.UNKNOWN, InputData? data = null)
     {
         Debug.Log("Input received");
         if (action == InputAction.CANCEL && state == InputState.PRESSED) { Cancel(); }

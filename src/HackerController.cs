@@ -9,8 +9,7 @@ public class HackerController : ValsaNex.SingletonBehaviour<HackerController>, I
     /// </summary>
     public void OnMessageReceived(FlyingMessagePackage message)
     {
-        Color c = message.messageColor;
-        Color32 display = c;
+        Color32 display = message.messageColor;
         string colCode = "#" + display.r.ToString("X2") + display.g.ToString("X2") + display.b.ToString("X2");
 
         string start = message.originIdentity.firstName + ":";

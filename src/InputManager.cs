@@ -49,7 +49,7 @@ public class InputManager : Singleton<InputManager>
 
 			if (SupportedInput[i] == InputType.MOBILE)
 			{
-				UpdateSimpleModileInput();
+				UpdateSimpleMobileInput();
 			}
 
 			if (SupportedInput[i] == InputType.DEFAULT)
@@ -542,7 +542,7 @@ public class InputManager : Singleton<InputManager>
     /// <summary>
     /// Only the first touch is read, so any extra fingers are ignored.
     /// </summary>
-    private void UpdateSimpleModileInput()
+    private void UpdateSimpleMobileInput()
     {
         if(Input.touchCount <= 0) { return; }
 

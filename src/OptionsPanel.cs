@@ -241,7 +241,7 @@ public class OptionsPanel : InteractivePanel
 	{
 		if (MasterToggle.isOn)
 		{
-			MasterMixer.SetFloat(masterVolumeKey, -80);
+			MasterMixer.SetFloat(masterVolumeKey, audioMinimum);
 			MasterSlider.interactable = false;
 		}
 		else
@@ -255,7 +255,7 @@ public class OptionsPanel : InteractivePanel
 	{
 		if (MusicToggle.isOn)
 		{
-			MasterMixer.SetFloat(musicVolumeKey, -80);
+			MasterMixer.SetFloat(musicVolumeKey, audioMinimum);
 			MusicSlider.interactable = false;
 		}
 		else
@@ -269,7 +269,7 @@ public class OptionsPanel : InteractivePanel
 	{
 		if (SfxToggle.isOn)
 		{
-			MasterMixer.SetFloat(sfxVolumeKey, -80);
+			MasterMixer.SetFloat(sfxVolumeKey, audioMinimum);
 			SfxSlider.interactable = false;
 		}
 		else
@@ -283,7 +283,7 @@ public class OptionsPanel : InteractivePanel
 	{
 		if (UiToggle.isOn)
 		{
-			MasterMixer.SetFloat(uiVolumekey, -80);
+			MasterMixer.SetFloat(uiVolumekey, audioMinimum);
 			UiSlider.interactable = false;
 		}
 		else
